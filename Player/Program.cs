@@ -25,30 +25,38 @@ public static class Program
             {
                 continue;
             }
-            float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float n) ? n : 0f).ToArray();
-            switch (words[0])
+            try
             {
-                case "wait":
-                    PlayerLoop.Run(numbers[0]);
-                    break;
-                case "drag":
-                    Input.mouseHeld = true;
-                    Input.mouseX = numbers[0];
-                    PlayerLoop.Frame();
-                    Input.mouseHeld = false;
-                    Input.mouseX = 0;
-                    break;
-                case "place":
-                    Transform car = GameObject.Find(words[1]).transform;
-                    car.position = new Vector3(numbers[1], numbers[2], numbers[3]);
-                    car.localEulerAngles = new Vector3(numbers[4], numbers[5], numbers[6]);
-                    break;
-                case "show":
-                    PlayerLoop.roots.ForEach(r => Show(r.transform, ""));
-                    break;
-                default:
-                    Press(words);
-                    break;
+                float[] numbers = words.Skip(1).Select(w => float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out float n) ? n : 0f).ToArray();
+                switch (words[0])
+                {
+                    case "wait":
+                        PlayerLoop.Run(numbers[0]);
+                        break;
+                    case "drag":
+                        Input.mouseHeld = true;
+                        Input.mouseX = numbers[0];
+                        PlayerLoop.Frame();
+                        Input.mouseHeld = false;
+                        Input.mouseX = 0;
+                        break;
+                    case "place":
+                        Transform car = GameObject.Find(words[1]).transform;
+                        car.position = new Vector3(numbers[1], numbers[2], numbers[3]);
+                        car.localEulerAngles = new Vector3(numbers[4], numbers[5], numbers[6]);
+                        break;
+                    case "show":
+                        PlayerLoop.roots.ForEach(r => Show(r.transform, ""));
+                        break;
+                    default:
+                        Press(words);
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                Exception cause = e.InnerException ?? e;
+                Console.WriteLine(cause.GetType().Name + ": " + cause.Message);
             }
         }
     }
@@ -68,17 +76,10 @@ public static class Program
             return;
         }
         object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-        try
+        object result = method.Invoke(target, args);
+        if (method.ReturnType != typeof(void))
         {
-            object result = method.Invoke(target, args);
-            if (method.ReturnType != typeof(void))
-            {
-                Console.WriteLine(result);
-            }
-        }
-        catch (TargetInvocationException e)
-        {
-            Console.WriteLine(e.InnerException);
+            Console.WriteLine(result);
         }
     }
 

@@ -328,7 +328,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Assets that the host registered under their path.
+    /// Prefabs that the host registered under their path.
     /// </summary>
     public static class Resources
     {
@@ -336,8 +336,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
-            assets.TryGetValue(path, out Object asset);
-            return asset is GameObject go && type != typeof(GameObject) ? go.GetComponent(type) : asset;
+            return assets.TryGetValue(path, out Object asset) ? ((GameObject)asset).GetComponent(type) : null;
         }
     }
 

@@ -22,6 +22,7 @@ public class JobTests
         PlayerLoop.Clear();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "stunt-tests-" + Guid.NewGuid());
         Advertisement.outcome = ShowResult.Finished;
+        Advertisement.isInitialized = false;
         Scenes.Register();
     }
 
@@ -272,7 +273,7 @@ public class JobTests
     [Fact]
     public void EachGiftOpensItsPageAndPaysOnceAfterASecond()
     {
-        HomeManager hm = Home();
+        Home();
         GiftPanelRefresher refresher = Find<GiftPanelRefresher>();
         var gifts = new (Action tap, int cash, string shown)[] { (refresher.FacebookGift, 500, "500"), (refresher.TwitterGift, 1000, "1 000"), (refresher.YoutubeGift, 2000, "2 000"), (refresher.GplusGift, 3000, "3 000") };
         for (int i = 0; i < gifts.Length; i++)
