@@ -63,6 +63,18 @@ namespace DG.Tweening
         static float Lerp(float from, float to, float k) => from * (1f - k) + to * k;
 
         /// <summary>
+        /// A tween of one number, read with get and written with set.
+        /// </summary>
+        static Tweener To(UnityEngine.Object target, float endValue, float duration, Func<float> get, Action<float> set)
+        {
+            return To(target, duration, () =>
+            {
+                float from = get();
+                return k => set(Lerp(from, endValue, k));
+            });
+        }
+
+        /// <summary>
         /// Turns each angle the shortest way to the end value.
         /// </summary>
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
@@ -77,29 +89,17 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping)
         {
-            return To(target, duration, () =>
-            {
-                float from = target.position.y;
-                return k => target.position = new Vector3(target.position.x, Lerp(from, endValue, k), target.position.z);
-            });
+            return To(target, endValue, duration, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z));
         }
 
         public static Tweener DOFade(this AudioSource target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float from = target.volume;
-                return k => target.volume = Lerp(from, endValue, k);
-            });
+            return To(target, endValue, duration, () => target.volume, v => target.volume = v);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
         {
-            return To(target, duration, () =>
-            {
-                float from = target.alpha;
-                return k => target.alpha = Lerp(from, endValue, k);
-            });
+            return To(target, endValue, duration, () => target.alpha, a => target.alpha = a);
         }
 
         /// <summary>

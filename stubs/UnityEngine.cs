@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return PlayerLoop.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+            return PlayerLoop.ActiveObjects().SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -108,12 +108,12 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            return PlayerLoop.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            return PlayerLoop.ActiveObjects().FirstOrDefault(g => g.name == name);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return PlayerLoop.Objects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+            return PlayerLoop.ActiveObjects().Where(g => g.tag == tag).ToArray();
         }
 
         internal GameObject Clone(Transform parent)
@@ -124,9 +124,7 @@ namespace UnityEngine
             copy.transform.localEulerAngles = transform.localEulerAngles;
             foreach (Component component in components.Skip(1))
             {
-                Component clone = (Component)component.Copy();
-                clone.gameObject = copy;
-                copy.components.Add(clone);
+                copy.components.Add(component.CopyTo(copy));
             }
             foreach (Transform child in transform.children)
             {
@@ -138,6 +136,7 @@ namespace UnityEngine
         internal override void Destroy()
         {
             base.Destroy();
+            PlayerLoop.roots.Remove(this);
             components.ForEach(c => c.destroyed = true);
             transform.children.ForEach(c => c.gameObject.Destroy());
         }
@@ -154,11 +153,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A copy with its fields copied and its lists copied into new lists.
+        /// A copy for the given object, with its fields copied and its lists copied into new lists.
         /// </summary>
-        internal object Copy()
+        internal Component CopyTo(GameObject owner)
         {
-            object copy = MemberwiseClone();
+            Component copy = (Component)MemberwiseClone();
+            copy.gameObject = owner;
             for (Type t = GetType(); t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -301,7 +301,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)PlayerLoop.time;
         public static float deltaTime => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
     }
 
@@ -378,14 +377,17 @@ namespace UnityEngine
         static readonly HashSet<MonoBehaviour> awoken = new HashSet<MonoBehaviour>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
-        internal static IEnumerable<GameObject> Objects()
+        /// <summary>
+        /// Every object active in the hierarchy, parents before their children.
+        /// </summary>
+        internal static IEnumerable<GameObject> ActiveObjects()
         {
             return roots.ToList().SelectMany(r => Tree(r.transform));
         }
 
         static IEnumerable<GameObject> Tree(Transform t)
         {
-            return new[] { t.gameObject }.Concat(t.children.ToList().SelectMany(Tree));
+            return t.gameObject.activeSelf ? new[] { t.gameObject }.Concat(t.children.ToList().SelectMany(Tree)) : Enumerable.Empty<GameObject>();
         }
 
         internal static object Call(object target, string method)
@@ -431,7 +433,7 @@ namespace UnityEngine
         {
             time += Time.deltaTime;
             SceneManagement.SceneManager.LoadPending();
-            List<MonoBehaviour> scripts = Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> scripts = ActiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             foreach (string step in new[] { "Awake", "Start", "Update" })
             {
                 foreach (MonoBehaviour script in scripts.Where(s => s && s.gameObject.activeInHierarchy))
@@ -471,7 +473,6 @@ namespace UnityEngine
         public static void Clear()
         {
             roots.ToList().ForEach(r => r.Destroy());
-            roots.Clear();
             routines.Clear();
             awoken.Clear();
             started.Clear();
@@ -539,11 +540,7 @@ namespace UnityEngine.SceneManagement
             }
             string scene = pending;
             pending = null;
-            PlayerLoop.roots.Where(r => !r.kept).ToList().ForEach(r =>
-            {
-                r.Destroy();
-                PlayerLoop.roots.Remove(r);
-            });
+            PlayerLoop.roots.Where(r => !r.kept).ToList().ForEach(r => r.Destroy());
             setups[scene]();
             operation.isDone = true;
         }
