@@ -101,7 +101,7 @@ public class DegreeTracker : MonoBehaviour
             Debug.Log("half 360 degree left");
         }
 
-        if (Ydeltaangle > 0 && Ydeltaangle < 50 && half360left == true)
+        if (Ydeltaangle < 0 && Ydeltaangle > -50 && half360left == true)
         {
             half360right = false;
             half360left = false;
@@ -115,7 +115,7 @@ public class DegreeTracker : MonoBehaviour
             half360right = true;
             Debug.Log("half 360 degree right");
         }
-        if (Ydeltaangle < 0 && Ydeltaangle > -50 && half360right == true)
+        if (Ydeltaangle > 0 && Ydeltaangle < 50 && half360right == true)
         {
             half360right = false;
             half360left = false;

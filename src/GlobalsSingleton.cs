@@ -325,9 +325,10 @@ public class GlobalsSingleton : MonoBehaviour
                                        false };//Instagram
 
     /// <summary>
-    /// ReceiveGift reads this field when it fires, so it pays whatever amount was set last.
+    /// Each tap queues its amount and ReceiveGift pays the oldest, so each delayed payment pays
+    /// its own gift.
     /// </summary>
-    int giftReward = 500; 
+    Queue<int> giftRewards = new Queue<int>();
     public void GoToFB()
     {
         Application.OpenURL("https://www.facebook.com/examplestudio/");
@@ -336,7 +337,7 @@ public class GlobalsSingleton : MonoBehaviour
         // no second gift.
         if (!Instance.GiftList[0]) {
             Instance.GiftList[0] = true;
-            giftReward = 500;
+            giftRewards.Enqueue(500);
             Invoke("ReceiveGift", 1f);
                }
     }
@@ -347,7 +348,7 @@ public class GlobalsSingleton : MonoBehaviour
         if (!Instance.GiftList[1])
         {
             Instance.GiftList[1] = true;
-            giftReward = 500;
+            giftRewards.Enqueue(500);
             Invoke("ReceiveGift", 1f);
         }
         Application.OpenURL("https://twitter.com/intent/user?screen_name=examplestudio");
@@ -361,7 +362,7 @@ public class GlobalsSingleton : MonoBehaviour
         {
             Instance.GiftList[2] = true;
             // YouTube and Google+ pay 1000. Facebook and Twitter pay 500.
-            giftReward = 1000;
+            giftRewards.Enqueue(1000);
             Invoke("ReceiveGift", 1f);
         }
     }
@@ -373,7 +374,7 @@ public class GlobalsSingleton : MonoBehaviour
         if (!Instance.GiftList[3])
         {
             Instance.GiftList[3] = true;
-            giftReward = 1000;
+            giftRewards.Enqueue(1000);
             Invoke("ReceiveGift", 1f);
         }
     }
@@ -386,7 +387,7 @@ public class GlobalsSingleton : MonoBehaviour
     /// </summary>
     public void ReceiveGift()
     {
-        Instance.PlayerCash += giftReward;
+        Instance.PlayerCash += giftRewards.Dequeue();
         Instance.SaveProgress();
 
         HomeManager hm = FindObjectOfType<HomeManager>();

@@ -97,7 +97,7 @@ public class HomeManager : MonoBehaviour
         for (int i = 0; i < PlayerCashTxts.Count; i++)
         {
             // This format groups the digits in threes separated by spaces.
-            PlayerCashTxts[i].text = GlobalsSingleton.Instance.PlayerCash.ToString("# ### ### ### ###");
+            PlayerCashTxts[i].text = GlobalsSingleton.Instance.PlayerCash.ToString("# ### ### ### ##0");
         }
     }
 

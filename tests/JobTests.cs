@@ -191,7 +191,7 @@ public class JobTests
         Assert.Equal(0, G.PlayerCash);
         Assert.True(Saved("UnlockedCar")[1].GetBoolean());
         Assert.Equal(0, Saved("PlayerCash").GetInt32());
-        Assert.Equal("", CashText());
+        Assert.Equal("0", CashText());
         Assert.True(hm.GaragePlayBt.activeSelf);
     }
 
@@ -351,8 +351,11 @@ public class JobTests
         Turn(0, 0);
         car.StartJump();
         Turn(160, 0);
+        Turn(40, 0);
+        Assert.Equal(500, level.Score);
+        Turn(160, 0);
         Turn(300, 0);
-        Turn(10, 0);
+        Turn(330, 0);
         Assert.Equal(1000, level.Score);
 
         Turn(0, 0);
