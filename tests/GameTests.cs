@@ -12,12 +12,12 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md and the branches it rests on, each in a fresh world and save
+/// One test a feature of the game and the branches it rests on, each in a fresh world and save
 /// folder, through the Player's scene set-ups.
 /// </summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         PlayerLoop.Clear();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "stunt-tests-" + Guid.NewGuid());
