@@ -42,7 +42,7 @@ public class LevelEditor : MonoBehaviour
     void CreatePanels()
     {
         //Create Pages
-        float calc = (float)Prefabs.Length / (float)itemParPage;
+        float calc = (float)Prefabs.Length / itemParPage;
         // Rounds up, so a partial page still gets shown. For example, 17 prefabs / 8 = 2.125 gives
         // 3 pages, and the last page holds 1 button.
         NbPage = Mathf.Ceil(calc);
