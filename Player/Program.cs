@@ -41,9 +41,9 @@ public static class Program
                         Input.mouseX = 0;
                         break;
                     case "place":
-                        Transform car = GameObject.Find(words[1]).transform;
-                        car.position = new Vector3(numbers[1], numbers[2], numbers[3]);
-                        car.localEulerAngles = new Vector3(numbers[4], numbers[5], numbers[6]);
+                        Transform placed = GameObject.Find(words[1]).transform;
+                        placed.position = new Vector3(numbers[1], numbers[2], numbers[3]);
+                        placed.localEulerAngles = new Vector3(numbers[4], numbers[5], numbers[6]);
                         break;
                     case "show":
                         PlayerLoop.roots.ForEach(r => Show(r.transform, ""));
